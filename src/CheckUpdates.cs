@@ -1,0 +1,71 @@
+using System;
+using System.Net;
+using System.Windows.Forms;
+using System.Diagnostics;
+using System.Globalization;
+
+namespace privavik
+{
+    /// <summary>
+    /// Compares the local executable's file version with the published one and offers to launch the
+    /// updater.
+    /// </summary>
+    public class CheckUpdates
+    {
+        public void checkUpdates()
+        {
+            try
+            {
+                // The path is built from the current working directory, so the check depends on
+                // where the tool was started from.
+                GlobalData.norrifen_ver = FileVersionInfo.GetVersionInfo(System.Environment.CurrentDirectory + "\\privavik.exe");
+
+                //Retrieve latest version from the update server
+                WebClient web_Client = new WebClient();
+                string new_version = web_Client.DownloadString(GlobalData.site_url + "/soft/norrifen_ver");
+
+                // Any difference counts as an update, including a server version older than the
+                // local one.
+                Form1.Instance.label_upd_available.Visible = (new_version.ToString() != GlobalData.norrifen_ver.FileVersion.ToString());
+
+                if (new_version.ToString() != GlobalData.norrifen_ver.FileVersion.ToString())
+                {
+                    string msgbox_txt, msgbox_title;
+                    if (CultureInfo.CurrentCulture.Name.Equals("ru-RU"))
+                    {
+                        msgbox_txt = "Доступно обновление до версии " + new_version + ", перейти к загрузке?";
+                        msgbox_title = "Доступно обновление";
+                    }
+                    else
+                    {
+                        msgbox_txt = "Version " + new_version + " is available, update now?";
+                        msgbox_title = "Update available";
+                    }
+                    // Update available
+                    if (MessageBox.Show(msgbox_txt, msgbox_title, MessageBoxButtons.YesNo) == DialogResult.Yes)
+                    {
+                        // If the updater fails to start, the form stays open and nothing is
+                        // reported.
+                        try
+                        {
+                            Process svn_proc = new Process();
+                            svn_proc.StartInfo.FileName = "Updater.exe";
+                            svn_proc.Start();
+
+                            Form1.Instance.Close();
+                        }
+                        catch
+                        { }
+
+                    }
+
+                }
+            }
+            catch
+            {
+                // Any failure in the outer block, including a missing local file, ends up here.
+                MessageBox.Show("Failed to connect to update server");
+            }
+        }
+    }
+}
