@@ -2,6 +2,17 @@ namespace privavik
 {
     public partial class Form1 : System.Windows.Forms.Form
     {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
@@ -2649,7 +2660,7 @@ namespace privavik
         private System.Windows.Forms.Button button_selectPlatforms;
         private System.Windows.Forms.Timer timer2;
         private System.Windows.Forms.Label label_copyright;
-        private System.Windows.Forms.Label label_upd_available;
+        internal System.Windows.Forms.Label label_upd_available;
         private System.Windows.Forms.Button button_flat;
         private System.Windows.Forms.TextBox textBox_letter;
         private System.Windows.Forms.Button button1;

@@ -10,12 +10,171 @@ using System.Threading;
 using System.Media;
 using System.Timers;
 using System.Globalization;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 
 namespace privavik
 {
     public partial class Form1 : Form
     {
+        public static Form1 Instance;
+
+        string[] games = new string[0], nosortgames = new string[0], gamesGacha = new string[0], nosortgamesGacha = new string[0];
+        string[] sortgames = new string[0], sortgamesGacha = new string[0], digitgames = new string[0], digitgamesGacha = new string[0];
+        string[] sortwithdigitgames = new string[0], hataList = new string[0];
+        // One character that is neither a letter nor a digit, as skipped before a title's first letter.
+        Regex otherChars = new Regex(@"[^\p{L}\p{N}]");
+        bool isMainPlatform, isplatform, platformStatus, gacha, rolling, edit_enabled, new_buttons_location, delete_enabled, wheel_selected, hataevent, voice_enable, logs;
+        int platform, TextColorStat, mas_i, rollnext, rollnext2pos, prokrut_count, panelwidth, ListEditType, hatasec, timersec, speechspeed, stopwheel, flatstop, wheel_timer_min, wheel_timer_sec;
+        string listPath, listPath_ToEdit, rollback_game, l1, l2, l3, l4, l5, extrabutton_title, descr_text, MainLabel, ButtonClickedName;
+        string youtube_url, howlongtobeat_url, emuparadise_url, gamefaqs_url, LogFile = "log.txt";
+        Color MainColor, SecondaryColor;
+        SpeechSynthesizer voiceObj;
+        System.Timers.Timer hatatimer;
+        DateTime TimerEvent;
+        Task PlaySoundAndTimer;
+        Image LabelImage_temp;
+        List<Button> buttons_list = new List<Button>(), btn_change_attributes = new List<Button>();
+        // The designer's locations of the 31 platform buttons, in btnarray order.
+        int[,] button_locations = new int[,] {
+            { 32, 466 }, { 111, 466 }, { 190, 466 }, { 269, 466 }, { 348, 466 }, { 427, 466 }, { 506, 466 }, { 585, 466 }, { 664, 466 }, { 743, 466 }, { 822, 466 }, { 901, 466 },
+            { 32, 552 }, { 111, 552 }, { 190, 552 }, { 269, 552 }, { 348, 552 }, { 427, 552 }, { 506, 552 }, { 585, 552 }, { 664, 552 }, { 743, 552 }, { 822, 552 }, { 901, 552 },
+            { 32, 638 }, { 111, 638 }, { 190, 638 }, { 269, 638 }, { 348, 638 }, { 427, 638 }, { 506, 638 } };
+        Properties.Settings set = Properties.Settings.Default;
+        // Whether the special-buttons panel is sliding up (true) or down.
+        bool specbuttons_up;
+
+        public Form1()
+        {
+            InitializeComponent();
+            Instance = this;
+            btn_change_attributes.AddRange(new Button[] { button_zx, button_c64, button_pc98, button_msx, button_nes, button_sms, button_amg, button_tg16, button_smd, button_gb, button_gg, button_snes, button_ngo, button_3do, button_ss, button_psx, button_n64, button_ngp, button_dc, button_ws, button_ps2, button_gc, button_xbx, button_gba, button_ds, button_psp, button_wii, button_3ds, button_vb, button_dos, button_peka });
+            foreach (Control control in panel_specbuttons.Controls)
+            {
+                if (control is Button)
+                    btn_change_attributes.Add((Button)control);
+            }
+            btn_change_attributes.AddRange(new Button[] { button_cat, button_wheel, button_UpdateLists });
+            // The list buttons load their list through ButtonHandler; the NORRIFEN-Хата button has
+            // its own MouseUp handler, and the wheel and Update lists buttons do other jobs.
+            foreach (Button btn in btn_change_attributes)
+            {
+                if (btn != button_norrifenHata && btn != button_wheel && btn != button_UpdateLists)
+                    btn.MouseUp += ButtonHandler;
+            }
+        }
+
+        /// <summary>
+        /// The titles of a list file: its non-empty lines, or none when the file is missing.
+        /// </summary>
+        private string[] readList(string path)
+        {
+            if (!File.Exists(path))
+                return new string[0];
+            return Array.FindAll(File.ReadAllLines(path, Encoding.Default), line => line.Trim() != "");
+        }
+
+        /// <summary>
+        /// The golden list of the loaded list: lists/gold/name.dat, or the common lists/Gold.dat
+        /// while "Общее золото" is checked.
+        /// </summary>
+        private string goldListPath()
+        {
+            if (checkBox_gold.Checked)
+                return "lists/Gold.dat";
+            return "lists/gold/" + listPath.Substring(6, listPath.Length - 10) + ".dat";
+        }
+
+        private void loadGoldList()
+        {
+            nosortgamesGacha = gacha && listPath != null ? readList(goldListPath()) : new string[0];
+            gamesGacha = nosortgamesGacha;
+        }
+
+        private void getlist(string name)
+        {
+            listPath = listPath_ToEdit = "lists/" + name + ".dat";
+            nosortgames = readList(listPath);
+            games = nosortgames;
+            loadGoldList();
+            foreach (Label label in new Label[] { label_small_top, label1, label2, label3, label_small_bottom })
+            {
+                label.Text = "-----";
+                label.Image = null;
+            }
+            l1 = l2 = l3 = l4 = l5 = "-----";
+            pictureBox_youtube.Visible = false;
+            pictureBox_hltb.Visible = false;
+            pictureBox_emupara.Visible = false;
+            button_del.Visible = false;
+            label_platform.Visible = true;
+            label6.Visible = true;
+            textBox_letter.Text = "";
+            textBox_letter.Enabled = true;
+            checkBox_digits.Enabled = true;
+            // The count and the Roll button follow the filters, as the filter code sets them.
+            checkBox_digits_CheckedChanged(null, EventArgs.Empty);
+        }
+
+        private void button1_Click(object sender, EventArgs e)
+        {
+            if (games.Length < 2 || rolling)
+                return;
+            Random rnd = new Random();
+            if (gacha && nosortgamesGacha.Length != 0)
+            {
+                // A golden roll left games on the golden list, so the filter runs again first.
+                textBox_letter_TextChanged(null, EventArgs.Empty);
+                if (rnd.Next(10) == 0 || (checkBox_garant.Checked && set.GarantCount >= set.GarantValue))
+                {
+                    games = gamesGacha;
+                    set.GarantCount = 0;
+                }
+                else
+                    set.GarantCount++;
+            }
+            rolling = true;
+            platformStatus = isplatform;
+            disable_Buttons();
+            textBox_letter.Enabled = false;
+            button1.Enabled = false;
+            pictureBox_youtube.Visible = false;
+            pictureBox_hltb.Visible = false;
+            pictureBox_emupara.Visible = false;
+            button_del.Visible = false;
+            button_flat.Enabled = true;
+            label2.Font = new Font(label2.Font, FontStyle.Regular);
+            mas_i = rnd.Next(games.Length);
+            // 3 sends the end of the roll through timer3's final twist.
+            rollnext = rnd.Next(antipodkrutka.Checked ? 3 : 4);
+            rollnext2pos = 0;
+            prokrut_count = rnd.Next(1, 5);
+            stopwheel = rnd.Next(30, 50);
+            flatstop = 0;
+            Task.Run(() =>
+            {
+                // The fast phase: one step of the reel, then a pause that grows each step.
+                int sleep = 10;
+                try
+                {
+                    while (stopwheel > 0)
+                    {
+                        Invoke(new Action(roll_step));
+                        Thread.Sleep(sleep);
+                        sleep += 4;
+                        stopwheel--;
+                    }
+                    Invoke(new Action(() =>
+                    {
+                        timer2.Interval = flatstop > 0 ? flatstop : sleep;
+                        timer2.Enabled = true;
+                    }));
+                }
+                catch { }
+            });
+        }
+
         private void button_selectPlatforms_Click(object sender, EventArgs e)
         {
             try
@@ -292,8 +451,8 @@ namespace privavik
                     break;
                 case "button_java":
                     platform = 0;
-                    listPath = "lists\\list_java.dat";
-                    listPath_ToEdit = "lists\\list_java.dat";
+                    listPath = "lists/list_java.dat";
+                    listPath_ToEdit = "lists/list_java.dat";
                     if (CultureInfo.CurrentCulture.Name.Equals("ru-RU")) { label_platform.Text = "Java-игры с мобилки"; }
                     else label_platform.Text = "Java-games";
                     isplatform = true;
@@ -370,9 +529,9 @@ namespace privavik
                 case "button_extra":
                     isplatform = false;
                     isMainPlatform = false;
-                    if (!File.Exists(@"lists\extra\extra.dat"))
+                    if (!File.Exists("lists/extra/extra.dat"))
                     {
-                        OpenEditlistPanel(0, @"lists\extra\extra.dat");
+                        OpenEditlistPanel(0, "lists/extra/extra.dat");
                         EditListTextBox_main.Text = null;
                     }
                     else
@@ -695,7 +854,7 @@ namespace privavik
             // The file checked here is built from the setting, but the "else" path always opens
             // the fixed extra.dat. A changed ExtraListPath whose file is missing still edits
             // extra.dat.
-            if (File.Exists(@"lists\" + set.ExtraListPath + ".dat"))
+            if (File.Exists("lists/" + set.ExtraListPath + ".dat"))
             {
                 getlist(set.ExtraListPath);
                 label_platform.Text = extrabutton_title;
@@ -703,7 +862,7 @@ namespace privavik
             }
             else
             {
-                OpenEditlistPanel(0, @"lists\extra\extra.dat");
+                OpenEditlistPanel(0, "lists/extra/extra.dat");
                 EditListTextBox_main.Text = null;
             }
         }
@@ -716,14 +875,14 @@ namespace privavik
                 delete_enabled = true;
                 // The edit path is set before the click handler runs, so a later edit affects the
                 // extra list currently configured.
-                listPath_ToEdit = @"lists\" + set.ExtraListPath + ".dat";
+                listPath_ToEdit = "lists/" + set.ExtraListPath + ".dat";
                 OpenEditlistPanel(ListEditType, listPath_ToEdit);
             }
             else if (e.Button == MouseButtons.Left)
             {
                 wheel_selected = false;
                 delete_enabled = true;
-                listPath_ToEdit = @"lists\" + set.ExtraListPath + ".dat";
+                listPath_ToEdit = "lists/" + set.ExtraListPath + ".dat";
                 button_extra_Click(sender, e);
             }
         }
@@ -732,7 +891,7 @@ namespace privavik
         {
             // A missing wheel file opens an empty editor to create it rather than failing in
             // getlist.
-            if (File.Exists(@"lists\wheel.dat"))
+            if (File.Exists("lists/wheel.dat"))
             {
                 getlist("wheel");
 
@@ -742,13 +901,13 @@ namespace privavik
 
                 isplatform = false;
                 isMainPlatform = false;
-                listPath_ToEdit = @"lists\wheel.dat";
+                listPath_ToEdit = "lists/wheel.dat";
             }
             else
             {
                 ListEditType = 2;
-                listPath_ToEdit = @"lists\wheel.dat";
-                listPath = "lists\\wheel.dat";
+                listPath_ToEdit = "lists/wheel.dat";
+                listPath = "lists/wheel.dat";
                 OpenEditlistPanel(ListEditType, listPath_ToEdit);
                 EditListTextBox_main.Text = null;
             }
@@ -1068,7 +1227,7 @@ namespace privavik
                 // The "&&" binds before the "||", so the wheel description file alone lets this
                 // run for either stat. With stat 1 the extra file is read, and if it is absent
                 // ReadAllLines throws into the outer catch.
-                if (File.Exists(@"lists\extra\extra_list.dat") && stat == 1 || File.Exists(@"lists\wheel_list.dat"))
+                if (File.Exists("lists/extra/extra_list.dat") && stat == 1 || File.Exists("lists/wheel_list.dat"))
                 {
                     wheel_timer_min = 0;
                     wheel_timer_sec = 0;
@@ -1081,9 +1240,9 @@ namespace privavik
                     button_descr_link.Visible = false;
                     descr_text = "";
                     if (stat == 1)
-                        hataList = File.ReadAllLines(@"lists\extra\extra_list.dat", Encoding.Default);
+                        hataList = File.ReadAllLines("lists/extra/extra_list.dat", Encoding.Default);
                     else
-                        hataList = File.ReadAllLines(@"lists\wheel_list.dat", Encoding.Default);
+                        hataList = File.ReadAllLines("lists/wheel_list.dat", Encoding.Default);
 
                     // The loop bound runs one past the last index, so when no line matches, the
                     // read of that index throws and the outer catch re-enables the side labels
@@ -1288,6 +1447,231 @@ namespace privavik
         private void label_upd_available_MouseClick(object sender, MouseEventArgs e)
         {
             openUpdater();
+        }
+
+        private void OpenEditlistPanel(int type, string path)
+        {
+            ListEditType = type;
+            listPath_ToEdit = path;
+            // 0: the custom list, with its title, icon and list choice; 1: a golden list; 2: a
+            // platform list or the wheel.
+            EditListLabel_title.Visible = type == 0;
+            EditListTextBox_title.Visible = type == 0;
+            EditListButton_OpenIcon.Visible = type == 0;
+            EditListButton_OpenList.Visible = type == 0;
+            EditListComboBox.Visible = type == 0;
+            label_editGold_title.Visible = type == 1;
+            label_edited_platform.Visible = type == 2;
+            label_edited_platform.Text = label_platform.Text;
+            EditListTextBox_main.Text = File.Exists(path) ? File.ReadAllText(path, Encoding.Default) : "";
+            EditListTextBox_title.Text = extrabutton_title;
+            panel_EditList.Location = new Point((ClientSize.Width - panel_EditList.Width) / 2, (ClientSize.Height - panel_EditList.Height) / 2);
+            panel_EditList.Visible = true;
+            panel_EditList.BringToFront();
+            disable_Buttons();
+        }
+
+        private void closeEditlistPanel()
+        {
+            panel_EditList.Visible = false;
+            enable_Buttons();
+        }
+
+        private void EditListButton_OK_Click(object sender, EventArgs e)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(listPath_ToEdit));
+            File.WriteAllText(listPath_ToEdit, EditListTextBox_main.Text, Encoding.Default);
+            if (ListEditType == 0)
+            {
+                extrabutton_title = EditListTextBox_title.Text;
+                button_extra.Text = extrabutton_title;
+                set.ExtraTitle = extrabutton_title;
+                set.Save();
+            }
+            closeEditlistPanel();
+            if (ListEditType == 0)
+                button_extra_Click(sender, e);
+            else if (ListEditType == 1)
+            {
+                loadGoldList();
+                checkBox_digits_CheckedChanged(null, EventArgs.Empty);
+            }
+            else if (listPath_ToEdit == "lists/wheel.dat")
+                button_wheel_Click();
+            else
+                ButtonPressAction(ButtonClickedName, null);
+        }
+
+        private void EditListButton_clear_Click(object sender, EventArgs e)
+        {
+            EditListTextBox_main.Text = "";
+        }
+
+        private void EditListButton_delete_Click(object sender, EventArgs e)
+        {
+            try { File.Delete(listPath_ToEdit); }
+            catch { }
+            EditListTextBox_main.Text = "";
+            if (ListEditType == 0)
+                set.ExtraListPath = "extra/extra";
+            closeEditlistPanel();
+        }
+
+        private void EditListButton_OpenIn_Click(object sender, EventArgs e)
+        {
+            try { Process.Start(listPath_ToEdit); }
+            catch { }
+        }
+
+        private void EditList_picture_close_Click(object sender, EventArgs e)
+        {
+            closeEditlistPanel();
+        }
+
+        private void EditList_picture_close_MouseEnter(object sender, EventArgs e)
+        {
+            Cursor = Cursors.Hand;
+        }
+
+        private void EditList_picture_close_MouseLeave(object sender, EventArgs e)
+        {
+            Cursor = Cursors.Arrow;
+        }
+
+        private void EditListComboBox_DropDown(object sender, EventArgs e)
+        {
+            EditListComboBox.Items.Clear();
+            try
+            {
+                foreach (string file in Directory.GetFiles("lists/extra", "*.dat"))
+                    EditListComboBox.Items.Add(Path.GetFileNameWithoutExtension(file));
+            }
+            catch { }
+        }
+
+        private void EditListComboBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            set.ExtraListPath = "extra/" + EditListComboBox.Text;
+            listPath_ToEdit = "lists/" + set.ExtraListPath + ".dat";
+            EditListTextBox_main.Text = File.ReadAllText(listPath_ToEdit, Encoding.Default);
+        }
+
+        private void button_OpenList_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = "Lists (*.dat;*.txt)|*.dat;*.txt|All files (*.*)|*.*";
+                if (dialog.ShowDialog() == DialogResult.OK)
+                    EditListTextBox_main.Text = File.ReadAllText(dialog.FileName, Encoding.Default);
+            }
+        }
+
+        private void button_OpenIcon_Click(object sender, EventArgs e)
+        {
+            string path = openImage();
+            if (path != null)
+            {
+                button_extra.Image = Image.FromFile(path);
+                set.ExtraIconPath = path;
+                set.Save();
+            }
+        }
+
+        /// <summary>
+        /// Asks for a picture; null when the dialog is cancelled.
+        /// </summary>
+        private string openImage()
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = "Images (*.png;*.jpg;*.jpeg;*.bmp;*.gif)|*.png;*.jpg;*.jpeg;*.bmp;*.gif";
+                return dialog.ShowDialog() == DialogResult.OK ? dialog.FileName : null;
+            }
+        }
+
+        private void button_norrifenHata_MouseUp(object sender, MouseEventArgs e)
+        {
+            ButtonHandler(sender, e);
+        }
+
+        private void button_del_MouseUp(object sender, MouseEventArgs e)
+        {
+            // The rolled title leaves the list file and the loaded list once, even when it is
+            // there twice.
+            try
+            {
+                List<string> lines = new List<string>(File.ReadAllLines(listPath_ToEdit, Encoding.Default));
+                int index = lines.FindIndex(line => line.Replace("\t", " ") == MainLabel);
+                if (index >= 0)
+                {
+                    lines.RemoveAt(index);
+                    File.WriteAllLines(listPath_ToEdit, lines, Encoding.Default);
+                }
+            }
+            catch { }
+            List<string> titles = new List<string>(nosortgames);
+            int title = titles.FindIndex(line => line.Replace("\t", " ") == MainLabel);
+            if (title >= 0)
+                titles.RemoveAt(title);
+            nosortgames = titles.ToArray();
+            textBox_letter_TextChanged(null, EventArgs.Empty);
+            button_del.Visible = false;
+            button_descr_del.Enabled = false;
+        }
+
+        private void button_wheel_MouseUp(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+            {
+                button_wheel_Click();
+                wheel_selected = true;
+                delete_enabled = true;
+            }
+            else if (e.Button == MouseButtons.Right)
+                OpenEditlistPanel(2, "lists/wheel.dat");
+        }
+
+        private void button_panel_descr_OK_Click(object sender, EventArgs e)
+        {
+            panel_descr.Visible = false;
+        }
+
+        private void panel_descr_VisibleChanged(object sender, EventArgs e)
+        {
+            if (!panel_descr.Visible)
+            {
+                try { voiceObj.Dispose(); }
+                catch { }
+                label_small_top.Enabled = true;
+                label1.Enabled = true;
+                label3.Enabled = true;
+                label_small_bottom.Enabled = true;
+                enable_Buttons();
+            }
+        }
+
+        private void button_descr_link_Click(object sender, EventArgs e)
+        {
+            try { Process.Start(GlobalData.url); }
+            catch { }
+        }
+
+        private void BrowSaturn_easteregg()
+        {
+            hataevent = !hataevent;
+            antipodkrutka.Visible = hataevent;
+        }
+
+        private void antipodkrutka_CheckedChanged(object sender, EventArgs e)
+        {
+            // Checked during a roll, it also takes away the final twist already drawn.
+            if (antipodkrutka.Checked && rollnext == 3)
+                rollnext = 0;
+        }
+
+        private void antipodkrutka_MouseEnter(object sender, EventArgs e)
+        {
+            Cursor = Cursors.Hand;
         }
 
     }

@@ -10,6 +10,8 @@ using System.Collections.Generic;
 using Microsoft.Win32;
 using System.Drawing;
 using privavik.Properties;
+using System.IO.Compression;
+using System.Net;
 
 namespace privavik
 {
@@ -578,7 +580,7 @@ namespace privavik
 			pictureBox_emupara.Image = Resources.emupara_icon;
 		}
         /////////////////////////////////
-        private void button_flat_Click(object sender, EventArgs e)
+        private void button_megastop_Click(object sender, EventArgs e)
         {
             stopwheel = 0;
             flatstop = 50;
@@ -688,6 +690,27 @@ namespace privavik
 
         ////////////////////////ТАЙМЕР РОЛЛА///////////////////
         private void timer3_Tick(object sender, EventArgs e)
+        {
+            roll_step();
+
+            // The roll stops after prokrut_count + 1 ticks, because rollnext2pos is compared
+            // before it is incremented. The centre label (label2) then holds the result.
+            if (rollnext2pos >= prokrut_count)
+            {
+                roll_stopped();
+
+                // The result is set in bold only after roll_stopped has set the colours, so the
+                // bold style applies to the final label.
+                label2.Font = new Font(label2.Font, label2.Font.Style | FontStyle.Bold);
+                timer3.Enabled = false;
+            }
+            rollnext2pos++;
+        }
+
+        /// <summary>
+        /// One forward step of the reel, for timer3's final twist and for the roll's fast phase.
+        /// </summary>
+        private void roll_step()
         {
             //// бесконечный цикл
             if (games.Length == mas_i)
@@ -800,19 +823,6 @@ namespace privavik
                     label_small_top.Image = null;
             }
             mas_i++;
-
-            // The roll stops after prokrut_count + 1 ticks, because rollnext2pos is compared
-            // before it is incremented. The centre label (label2) then holds the result.
-            if (rollnext2pos >= prokrut_count)
-            {
-                roll_stopped();
-
-                // The result is set in bold only after roll_stopped has set the colours, so the
-                // bold style applies to the final label.
-                label2.Font = new Font(label2.Font, label2.Font.Style | FontStyle.Bold);
-                timer3.Enabled = false;
-            }
-            rollnext2pos++;
         }
 
         private void roll_stopped()
@@ -909,9 +919,9 @@ namespace privavik
             ///////////////////////GACHA
             if (gacha)
             {
-                // In gacha mode a result found in the gacha list is shown in gold, overriding the
-                // reset colour.
-                for (int i = 0; i < gamesGacha.Length - 1; i++)
+                // In gacha mode a result found in the gacha list, its last title included, is shown
+                // in gold, overriding the reset colour.
+                for (int i = 0; i < gamesGacha.Length; i++)
                 {
                     if (gamesGacha[i] == label2.Text)
                     {
@@ -1056,24 +1066,29 @@ namespace privavik
             }catch { }
         }
         /////////////////
-        private void label3_MouseClick(object sender, MouseEventArgs e)
+        private void label3_MouseUp(object sender, MouseEventArgs e)
         {
             showGameLink(label3.Text);
         }
 
-        private void label_small_bottom_MouseClick(object sender, MouseEventArgs e)
+        private void label_small_bottom_MouseUp(object sender, MouseEventArgs e)
         {
             showGameLink(label_small_bottom.Text);
         }
 
-        private void label1_MouseClick(object sender, MouseEventArgs e)
+        private void label1_MouseUp(object sender, MouseEventArgs e)
         {
             showGameLink(label1.Text);
         }
 
-        private void label_small_top_MouseClick(object sender, MouseEventArgs e)
+        private void label_small_top_MouseUp(object sender, MouseEventArgs e)
         {
             showGameLink(label_small_top.Text);
+        }
+
+        private void label2_MouseUp(object sender, MouseEventArgs e)
+        {
+            showGameLink(label2.Text);
         }
         ////////////
         private void timer_panel_Tick(object sender, EventArgs e)
@@ -1231,6 +1246,340 @@ namespace privavik
                 Clipboard.SetText(label2.Text.ToString());
                 Process.Start(howlongtobeat_url);
             }
+        }
+
+        private void youtube_MouseClick(object sender, MouseEventArgs e)
+        {
+            if (platformStatus)
+            {
+                Clipboard.SetText(label2.Text.ToString());
+                Process.Start(youtube_url);
+            }
+        }
+
+        private void EmuParadise_MouseClick(object sender, MouseEventArgs e)
+        {
+            if (platformStatus)
+            {
+                Clipboard.SetText(label2.Text.ToString());
+                Process.Start(emuparadise_url);
+            }
+        }
+
+        private void checkBox_logs_CheckedChanged(object sender, EventArgs e)
+        {
+            logs = checkBox_logs.Checked;
+            set.Logs = logs;
+            set.Save();
+        }
+
+        /// <summary>
+        /// The side labels' colour: MainColor at 60 % brightness.
+        /// </summary>
+        private void GenerateSecondaryTextColor()
+        {
+            SecondaryColor = Color.FromArgb(MainColor.R * 6 / 10, MainColor.G * 6 / 10, MainColor.B * 6 / 10);
+        }
+
+        /// <summary>
+        /// The sound of a rolled title: audio/title.wav when there is one, else the default roll.wav.
+        /// </summary>
+        private string getSound(string title)
+        {
+            if (File.Exists("audio/" + title + ".wav"))
+                return title + ".wav";
+            return "roll.wav";
+        }
+
+        ////////////////////////////////////GOLDEN/////////
+        private void checkBox_golden_CheckedChanged(object sender, EventArgs e)
+        {
+            gacha = checkBox_golden.Checked;
+            set.Golden = gacha;
+            set.Save();
+            button_edit.Visible = gacha;
+            checkBox_gold.Visible = gacha;
+            loadGoldList();
+            if (listPath != null)
+                checkBox_digits_CheckedChanged(null, EventArgs.Empty);
+        }
+
+        private void checkBox_garant_CheckedChanged(object sender, EventArgs e)
+        {
+            set.Garant = checkBox_garant.Checked;
+            set.Save();
+            textBox_garantValue.Enabled = checkBox_garant.Checked;
+        }
+
+        private void textBox_garantValue_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (!char.IsDigit(e.KeyChar) && !char.IsControl(e.KeyChar))
+                e.Handled = true;
+        }
+
+        private void textBox_garantValue_TextChanged(object sender, EventArgs e)
+        {
+            int value;
+            if (int.TryParse(textBox_garantValue.Text, out value) && value >= 1 && value <= 99)
+            {
+                set.GarantValue = value;
+                set.Save();
+            }
+        }
+
+        private void button_rare_Click(object sender, EventArgs e)
+        {
+            if (listPath != null)
+                OpenEditlistPanel(1, goldListPath());
+        }
+
+        ////////////////////////////////////SETTINGS/////////
+        private void settings_pictureBox1_Click(object sender, EventArgs e)
+        {
+            // The close button is enabled only while the panel is fully open.
+            if (button_infopanel_close.Enabled)
+                closepanel();
+            else
+            {
+                panelwidth = 0;
+                infoPanel.Location = new Point(1024, 290);
+                timer_panel.Enabled = true;
+            }
+        }
+
+        /// <summary>
+        /// Asks for a colour; Color.Empty when the dialog is cancelled.
+        /// </summary>
+        private Color pickColor()
+        {
+            using (ColorDialog dialog = new ColorDialog())
+                return dialog.ShowDialog() == DialogResult.OK ? dialog.Color : Color.Empty;
+        }
+
+        private void button_buttoncolor_Click(object sender, EventArgs e)
+        {
+            Color c = pickColor();
+            if (!c.IsEmpty)
+            {
+                changeColor(c.R, c.G, c.B);
+                set.ButtonCustomColor = c;
+                set.Save();
+            }
+        }
+
+        private void button_textcolor_Click(object sender, EventArgs e)
+        {
+            Color c = pickColor();
+            if (!c.IsEmpty)
+            {
+                changeButtonsTextColor(c.R, c.G, c.B);
+                set.ButtonTextColor = c;
+                set.Save();
+            }
+        }
+
+        private void button_rolltextcolor_Click(object sender, EventArgs e)
+        {
+            Color c = pickColor();
+            if (!c.IsEmpty)
+            {
+                changeRollTextColor(c.R, c.G, c.B);
+                changeTextColor(c.R, c.G, c.B);
+                set.RollTextColor = c;
+                set.Save();
+            }
+        }
+
+        private void button_colorReset_Click(object sender, EventArgs e)
+        {
+            resetbg();
+            resetTextColor();
+            changeColor(64, 64, 64);
+            changeButtonsTextColor(Color.Gainsboro.R, Color.Gainsboro.G, Color.Gainsboro.B);
+            set.ButtonCustomColor = Color.FromArgb(64, 64, 64);
+            set.ButtonTextColor = Color.Gainsboro;
+            set.RollTextColor = Color.Empty;
+            set.BackgroundImagePath = "";
+            set.BackgroundLayout = ImageLayout.None;
+            set.Save();
+        }
+
+        private void button_custombg_Click(object sender, EventArgs e)
+        {
+            string path = openImage();
+            if (path != null)
+            {
+                BackgroundImage = Image.FromFile(path);
+                set.BackgroundImagePath = path;
+                set.Save();
+            }
+        }
+
+        private void button_zoomBG_Click(object sender, EventArgs e)
+        {
+            setBackgroundLayout(ImageLayout.Zoom);
+        }
+
+        private void button_karmik_Click(object sender, EventArgs e)
+        {
+            setBackgroundLayout(ImageLayout.Stretch);
+        }
+
+        private void setBackgroundLayout(ImageLayout layout)
+        {
+            BackgroundImageLayout = layout;
+            set.BackgroundLayout = layout;
+            set.Save();
+        }
+
+        private void pictureBox2_Click(object sender, EventArgs e)
+        {
+            voice_enable = !voice_enable;
+            set.Voice = voice_enable;
+            set.Save();
+            VoiceTrackBar.Visible = voice_enable;
+            VoiceLabel_speechSpeed.Visible = voice_enable;
+        }
+
+        private void trackBar1_Scroll(object sender, EventArgs e)
+        {
+            speechspeed = VoiceTrackBar.Value;
+            VoiceLabel_speechSpeed.Text = speechspeed.ToString();
+            set.SpeechSpeed = speechspeed;
+            set.Save();
+        }
+
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            changeColor(set.ButtonCustomColor.R, set.ButtonCustomColor.G, set.ButtonCustomColor.B);
+            changeButtonsTextColor(set.ButtonTextColor.R, set.ButtonTextColor.G, set.ButtonTextColor.B);
+            MainColor = label2.ForeColor;
+            GenerateSecondaryTextColor();
+            if (!set.RollTextColor.IsEmpty)
+            {
+                changeRollTextColor(set.RollTextColor.R, set.RollTextColor.G, set.RollTextColor.B);
+                changeTextColor(set.RollTextColor.R, set.RollTextColor.G, set.RollTextColor.B);
+            }
+            try
+            {
+                if (set.BackgroundImagePath != "")
+                    BackgroundImage = Image.FromFile(set.BackgroundImagePath);
+            }
+            catch { }
+            BackgroundImageLayout = set.BackgroundLayout;
+            checkBox_logs.Checked = set.Logs;
+            checkBox_golden.Checked = set.Golden;
+            checkBox_garant.Checked = set.Garant;
+            textBox_garantValue.Text = set.GarantValue.ToString();
+            textBox_garantValue.Enabled = false;
+            voice_enable = set.Voice;
+            VoiceTrackBar.Visible = voice_enable;
+            VoiceLabel_speechSpeed.Visible = voice_enable;
+            speechspeed = set.SpeechSpeed;
+            VoiceTrackBar.Value = speechspeed;
+            VoiceLabel_speechSpeed.Text = speechspeed.ToString();
+            extrabutton_title = set.ExtraTitle;
+            button_extra.Text = extrabutton_title;
+            try
+            {
+                if (set.ExtraIconPath != "")
+                    button_extra.Image = Image.FromFile(set.ExtraIconPath);
+            }
+            catch { }
+        }
+
+        private void Form1_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            set.Save();
+            try { voiceObj.Dispose(); }
+            catch { }
+        }
+
+        private void pictureBox_specbuttons_Click(object sender, EventArgs e)
+        {
+            specbuttons_up = !panel_specbuttons.Visible;
+            if (specbuttons_up)
+            {
+                panel_specbuttons.Top = 718;
+                panel_specbuttons.Visible = true;
+                panel_specbuttons.BringToFront();
+            }
+            timer_specbuttons.Enabled = true;
+        }
+
+        private void timer_specbuttons_Tick(object sender, EventArgs e)
+        {
+            // The panel slides 8 px a tick: up until it is wholly inside the form, or down to
+            // y 718, where it hides.
+            if (specbuttons_up)
+            {
+                panel_specbuttons.Top = Math.Max(panel_specbuttons.Top - 8, ClientSize.Height - panel_specbuttons.Height);
+                if (panel_specbuttons.Bottom <= ClientSize.Height)
+                    timer_specbuttons.Enabled = false;
+            }
+            else
+            {
+                panel_specbuttons.Top = Math.Min(panel_specbuttons.Top + 8, 718);
+                if (panel_specbuttons.Top >= 718)
+                {
+                    panel_specbuttons.Visible = false;
+                    timer_specbuttons.Enabled = false;
+                }
+            }
+        }
+
+        ////////////////////////////////////UPDATES/////////
+        private void Form1_Shown(object sender, EventArgs e)
+        {
+            new CheckUpdates().checkUpdates();
+        }
+
+        private void button2_Click(object sender, EventArgs e)
+        {
+            new CheckUpdates().checkUpdates();
+        }
+
+        private void button_UpdateLists_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                byte[] zip = new WebClient().DownloadData(GlobalData.site_url + "/soft/lists.zip");
+                int count = 0;
+                using (ZipArchive archive = new ZipArchive(new MemoryStream(zip)))
+                {
+                    foreach (ZipArchiveEntry entry in archive.Entries)
+                    {
+                        // Folder entries have no name; each file goes to the same place under lists/.
+                        if (entry.Name == "")
+                            continue;
+                        string path = "lists/" + entry.FullName;
+                        Directory.CreateDirectory(Path.GetDirectoryName(path));
+                        using (Stream input = entry.Open())
+                        using (FileStream output = File.Create(path))
+                            input.CopyTo(output);
+                        count++;
+                    }
+                }
+                if (listPath != null)
+                    getlist(listPath.Substring(6, listPath.Length - 10));
+                MessageBox.Show("Lists updated: " + count);
+            }
+            catch
+            {
+                MessageBox.Show("Failed to connect to update server");
+            }
+        }
+
+        private void label_copyright2_MouseClick(object sender, MouseEventArgs e)
+        {
+            try { Process.Start(GlobalData.site_url); }
+            catch { }
+        }
+
+        private void button_calc_Click(object sender, EventArgs e)
+        {
+            try { Process.Start("calc"); }
+            catch { }
         }
     }
 }
