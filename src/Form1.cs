@@ -510,9 +510,9 @@ namespace privavik
                     break;
                 case "button_norrifenHata":
 
-                    // Only a left click loads this list. A right click skips to the edit panel
-                    // below, which loads the list itself.
-                    if (e.Button == MouseButtons.Left)
+                    // Only a left click, or a reload with no click (null), loads this list. A right
+                    // click skips to the edit panel below, which loads the list itself.
+                    if (e == null || e.Button == MouseButtons.Left)
                     {
                         label_platform.Text = "NORRIFEN-Хата";
                         platform = 0;
@@ -1440,7 +1440,7 @@ namespace privavik
 
         private void label_copyright_MouseClick(object sender, MouseEventArgs e)
         {
-            try { Process.Start("http://author-site.example"); }
+            try { openInShell("http://author-site.example"); }
             catch { }
         }
 
@@ -1519,7 +1519,7 @@ namespace privavik
 
         private void EditListButton_OpenIn_Click(object sender, EventArgs e)
         {
-            try { Process.Start(listPath_ToEdit); }
+            try { openInShell(listPath_ToEdit); }
             catch { }
         }
 
@@ -1551,7 +1551,7 @@ namespace privavik
 
         private void EditListComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            set.ExtraListPath = "extra/" + EditListComboBox.Text;
+            set.ExtraListPath = "extra/" + EditListComboBox.SelectedItem;
             listPath_ToEdit = "lists/" + set.ExtraListPath + ".dat";
             EditListTextBox_main.Text = File.ReadAllText(listPath_ToEdit, Encoding.Default);
         }
@@ -1652,7 +1652,7 @@ namespace privavik
 
         private void button_descr_link_Click(object sender, EventArgs e)
         {
-            try { Process.Start(GlobalData.url); }
+            try { openInShell(GlobalData.url); }
             catch { }
         }
 

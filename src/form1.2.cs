@@ -17,6 +17,18 @@ namespace privavik
 {
     public partial class Form1 : Form
     {
+        /// <summary>
+        /// Opens a page or a file with the system's program for it. Mono's shell-execute finds
+        /// xdg-open but returns before running it, so off Windows the target goes to xdg-open.
+        /// </summary>
+        private static void openInShell(string target)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", "\"" + target + "\"");
+            else
+                Process.Start(target);
+        }
+
 		private void openUpdater()
         {
 			try{ 
@@ -1054,7 +1066,7 @@ namespace privavik
                 {
                     Clipboard.SetText(gameName);
                     string url = "https://gamefaqs.gamespot.com/search?game=" + gameName.Replace("\t", " ").Replace("\"", "\\\"");
-                    Process.Start(url);
+                    openInShell(url);
                 }
                 if (!rolling && !platformStatus)
                 {
@@ -1174,17 +1186,17 @@ namespace privavik
 
         private void button_feedback_Click(object sender, EventArgs e)
         {
-            Process.Start("https://docs.google.com/forms/d/e/FEEDBACK_FORM_ID/viewform");
+            openInShell("https://docs.google.com/forms/d/e/FEEDBACK_FORM_ID/viewform");
         }
 
         private void button_site_Click(object sender, EventArgs e)
         {
-            Process.Start(GlobalData.site_url);
+            openInShell(GlobalData.site_url);
         }
 
         private void button_twi_Click(object sender, EventArgs e)
         {
-            Process.Start("https://twitter.com/example_author");
+            openInShell("https://twitter.com/example_author");
         }
 
         private void Form1_KeyDown(object sender, KeyEventArgs e)
@@ -1244,7 +1256,7 @@ namespace privavik
             if (platformStatus)
             {
                 Clipboard.SetText(label2.Text.ToString());
-                Process.Start(howlongtobeat_url);
+                openInShell(howlongtobeat_url);
             }
         }
 
@@ -1253,7 +1265,7 @@ namespace privavik
             if (platformStatus)
             {
                 Clipboard.SetText(label2.Text.ToString());
-                Process.Start(youtube_url);
+                openInShell(youtube_url);
             }
         }
 
@@ -1262,7 +1274,7 @@ namespace privavik
             if (platformStatus)
             {
                 Clipboard.SetText(label2.Text.ToString());
-                Process.Start(emuparadise_url);
+                openInShell(emuparadise_url);
             }
         }
 
@@ -1572,7 +1584,7 @@ namespace privavik
 
         private void label_copyright2_MouseClick(object sender, MouseEventArgs e)
         {
-            try { Process.Start(GlobalData.site_url); }
+            try { openInShell(GlobalData.site_url); }
             catch { }
         }
 
