@@ -49,6 +49,7 @@ namespace privavik.Tests
             Settings.Default.Reset();
             Server.Reset();
             GlobalData.site_url = Server.Url;
+            AnswerDialogs(DialogResult.No);
         }
 
         /// <summary>Creates, shows and returns the main window, as Program.Main does.</summary>
@@ -132,8 +133,9 @@ namespace privavik.Tests
             Assert.True((bool)Field("rolling"));
             if (ultraStop)
             {
-                // Once every reel label shows a title, Ultra Stop ends the fast phase.
-                WaitFor(() => Get<Label>("label_small_bottom").Text != "-----");
+                // Once the reel has moved all five labels on, Ultra Stop ends the fast phase.
+                int steps = (int)Field("stopwheel");
+                WaitFor(() => (int)Field("stopwheel") <= steps - 5);
                 Get<Button>("button_flat").PerformClick();
             }
             WaitFor(() => !(bool)Field("rolling"));

@@ -74,7 +74,8 @@ namespace privavik.Tests
             Get<Button>("button1").PerformClick();
             Assert.True(Get<Button>("button_flat").Enabled);
             Assert.False(Get<Button>("button_nes").Enabled);
-            WaitFor(() => Get<Label>("label_small_bottom").Text != "-----");
+            int steps = (int)Field("stopwheel");
+            WaitFor(() => (int)Field("stopwheel") <= steps - 5);
 
             Get<Button>("button_flat").PerformClick();
             Stopwatch watch = Stopwatch.StartNew();
