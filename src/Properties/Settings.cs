@@ -13,6 +13,15 @@ namespace privavik.Properties
 
         public static Settings Default { get { return defaultInstance; } }
 
+        public override void Save()
+        {
+            // Mono writes a value that was only read from its default as an empty one, which the
+            // next start can't read back; setting each value once has it written in full.
+            foreach (SettingsPropertyValue value in PropertyValues)
+                value.PropertyValue = value.PropertyValue;
+            base.Save();
+        }
+
         [UserScopedSetting, DefaultSettingValue("64, 64, 64")]
         public Color ButtonCustomColor { get { return (Color)this["ButtonCustomColor"]; } set { this["ButtonCustomColor"] = value; } }
 
