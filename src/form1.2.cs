@@ -1360,46 +1360,38 @@ namespace privavik
         }
 
         /// <summary>
-        /// Asks for a colour; Color.Empty when the dialog is cancelled.
+        /// Asks for a colour; a chosen one is applied and the settings saved.
         /// </summary>
-        private Color pickColor()
+        private void pickColor(Action<Color> apply)
         {
             using (ColorDialog dialog = new ColorDialog())
-                return dialog.ShowDialog() == DialogResult.OK ? dialog.Color : Color.Empty;
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    apply(dialog.Color);
+                    set.Save();
+                }
+            }
         }
 
         private void button_buttoncolor_Click(object sender, EventArgs e)
         {
-            Color c = pickColor();
-            if (!c.IsEmpty)
-            {
-                changeColor(c.R, c.G, c.B);
-                set.ButtonCustomColor = c;
-                set.Save();
-            }
+            pickColor(c => { changeColor(c.R, c.G, c.B); set.ButtonCustomColor = c; });
         }
 
         private void button_textcolor_Click(object sender, EventArgs e)
         {
-            Color c = pickColor();
-            if (!c.IsEmpty)
-            {
-                changeButtonsTextColor(c.R, c.G, c.B);
-                set.ButtonTextColor = c;
-                set.Save();
-            }
+            pickColor(c => { changeButtonsTextColor(c.R, c.G, c.B); set.ButtonTextColor = c; });
         }
 
         private void button_rolltextcolor_Click(object sender, EventArgs e)
         {
-            Color c = pickColor();
-            if (!c.IsEmpty)
+            pickColor(c =>
             {
                 changeRollTextColor(c.R, c.G, c.B);
                 changeTextColor(c.R, c.G, c.B);
                 set.RollTextColor = c;
-                set.Save();
-            }
+            });
         }
 
         private void button_colorReset_Click(object sender, EventArgs e)
