@@ -83,7 +83,15 @@ namespace privavik
         {
             if (checkBox_gold.Checked)
                 return "lists/Gold.dat";
-            return "lists/gold/" + listPath.Substring(6, listPath.Length - 10) + ".dat";
+            return "lists/gold/" + listName() + ".dat";
+        }
+
+        /// <summary>
+        /// The name of the loaded list: its path less "lists/" and ".dat".
+        /// </summary>
+        private string listName()
+        {
+            return listPath.Substring(6, listPath.Length - 10);
         }
 
         private void loadGoldList()
@@ -1598,21 +1606,22 @@ namespace privavik
         {
             // The rolled title leaves the list file and the loaded list once, even when it is
             // there twice.
+            Func<List<string>, bool> removeOnce = list =>
+            {
+                int index = list.FindIndex(line => line.Replace("\t", " ") == MainLabel);
+                if (index >= 0)
+                    list.RemoveAt(index);
+                return index >= 0;
+            };
             try
             {
                 List<string> lines = new List<string>(File.ReadAllLines(listPath_ToEdit, Encoding.Default));
-                int index = lines.FindIndex(line => line.Replace("\t", " ") == MainLabel);
-                if (index >= 0)
-                {
-                    lines.RemoveAt(index);
+                if (removeOnce(lines))
                     File.WriteAllLines(listPath_ToEdit, lines, Encoding.Default);
-                }
             }
             catch { }
             List<string> titles = new List<string>(nosortgames);
-            int title = titles.FindIndex(line => line.Replace("\t", " ") == MainLabel);
-            if (title >= 0)
-                titles.RemoveAt(title);
+            removeOnce(titles);
             nosortgames = titles.ToArray();
             textBox_letter_TextChanged(null, EventArgs.Empty);
             button_del.Visible = false;

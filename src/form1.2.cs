@@ -1565,7 +1565,7 @@ namespace privavik
                     }
                 }
                 if (listPath != null)
-                    getlist(listPath.Substring(6, listPath.Length - 10));
+                    getlist(listName());
                 MessageBox.Show("Lists updated: " + count);
             }
             catch
