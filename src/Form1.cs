@@ -1365,7 +1365,7 @@ namespace privavik
             // PlayLooping keeps going after the player is disposed, since playback is not tied to
             // this object. The loop stops when timer_end.wav is played, because a SoundPlayer
             // replaces the current sound.
-            using (SoundPlayer player = new SoundPlayer(@"audio\timer\timer_main.wav"))
+            using (SoundPlayer player = new SoundPlayer(@"audio/timer/timer_main.wav"))
             {
                 player.PlayLooping();
             }
@@ -1387,7 +1387,7 @@ namespace privavik
                     if (t.TotalSeconds < 1)
                     {
                         wheelTimerLabel.Enabled = false; 
-                        using (SoundPlayer player = new SoundPlayer(@"audio\timer\timer_end.wav"))
+                        using (SoundPlayer player = new SoundPlayer(@"audio/timer/timer_end.wav"))
                         {
                             player.Play();
                         }

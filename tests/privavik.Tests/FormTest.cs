@@ -17,9 +17,10 @@ using Xunit;
 namespace privavik.Tests
 {
     /// <summary>
-    /// Each test works in a new temp folder made current, with privavik.exe and Updater.exe in it
-    /// (the update check reads the version of the exe there), fresh settings, a recording
-    /// xdg-open and calc first on PATH, and the update server on 127.0.0.1 answering this version.
+    /// Each test works in a new temp folder made current, with privavik.exe, Updater.exe and audio/
+    /// in it as the program ships (the update check reads the version of the exe there), fresh
+    /// settings, a recording xdg-open and calc first on PATH, and the update server on 127.0.0.1
+    /// answering this version.
     /// </summary>
     public abstract class FormTest : IDisposable
     {
@@ -38,6 +39,13 @@ namespace privavik.Tests
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             File.Copy(Path.Combine(bin, "privavik.exe"), Path.Combine(Dir, "privavik.exe"));
             File.Copy(Path.Combine(bin, "Updater.exe"), Path.Combine(Dir, "Updater.exe"));
+            foreach (string sound in Directory.GetFiles(Path.Combine(bin, "audio"), "*.wav", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(Dir, sound.Substring(bin.Length).TrimStart('/'));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(sound, copy);
+                File.SetLastAccessTimeUtc(copy, NotRead);
+            }
             foreach (string tool in new[] { "xdg-open", "calc" })
             {
                 string script = Path.Combine(Dir, "bin", tool);
@@ -68,6 +76,19 @@ namespace privavik.Tests
             Form.Dispose();
             Settings.Default.Reload();
             return Start();
+        }
+
+        static readonly DateTime NotRead = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        /// <summary>
+        /// Waits until the program has read this shipped sound: SoundPlayer plays only a file that
+        /// File.Exists finds, and under Mono it throws on a pool thread for any other name (which
+        /// ends the program; the test host swallows it). The fixture set each sound's access time
+        /// back, and reading the file moves it on (relatime included).
+        /// </summary>
+        protected void WaitForSound(string path)
+        {
+            WaitFor(() => File.GetLastAccessTimeUtc(Path.Combine(Dir, path)) > NotRead, 5);
         }
 
         protected T Get<T>(string name) where T : Control

@@ -93,8 +93,10 @@ namespace privavik.Tests
 
             MouseUp("label2");
             Assert.True(Description.Visible);
+            WaitForSound("audio/timer/timer_main.wav");
             WaitFor(() => Get<Label>("label2").Text == "00:01", 5);
             WaitFor(() => Get<Label>("label2").Text == "Wait", 5);
+            WaitForSound("audio/timer/timer_end.wav");
         }
 
         [Fact]
