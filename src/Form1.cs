@@ -127,13 +127,16 @@ namespace privavik
 
         private void button1_Click(object sender, EventArgs e)
         {
-            if (games.Length < 2 || rolling)
+            if (rolling)
+                return;
+            // A golden roll left games on the golden list, so the filter runs again first.
+            if (gacha && nosortgamesGacha.Length != 0)
+                textBox_letter_TextChanged(null, EventArgs.Empty);
+            if (games.Length < 2)
                 return;
             Random rnd = new Random();
             if (gacha && nosortgamesGacha.Length != 0)
             {
-                // A golden roll left games on the golden list, so the filter runs again first.
-                textBox_letter_TextChanged(null, EventArgs.Empty);
                 if (rnd.Next(10) == 0 || (checkBox_garant.Checked && set.GarantCount >= set.GarantValue))
                 {
                     games = gamesGacha;

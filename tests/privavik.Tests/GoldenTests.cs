@@ -74,7 +74,7 @@ namespace privavik.Tests
         }
 
         [Fact]
-        public void TheLastTitleOfTheGoldenListIsShownGold()
+        public void TheLastTitleOfTheGoldenListIsShownGoldAndRollKeepsRollingAfterIt()
         {
             WriteList("lists/gold/list_nes.dat", "Zelda II");
             Get<CheckBox>("checkBox_golden").Checked = true;
@@ -85,6 +85,10 @@ namespace privavik.Tests
 
             Assert.Equal("Zelda II", Roll());
             Assert.Equal(Color.Gold, Get<Label>("label2").ForeColor);
+
+            // After a golden roll on a golden list of one title, Roll rolls the loaded list again.
+            string[] results = { Roll(), Roll(), Roll() };
+            Assert.Contains(results, result => Nes.Contains(result));
         }
 
         [Fact]
