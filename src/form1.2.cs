@@ -1506,7 +1506,6 @@ namespace privavik
             {
                 panel_specbuttons.Top = 718;
                 panel_specbuttons.Visible = true;
-                panel_specbuttons.BringToFront();
             }
             timer_specbuttons.Enabled = true;
         }

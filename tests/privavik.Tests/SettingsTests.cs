@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -102,20 +103,31 @@ namespace privavik.Tests
         }
 
         [Fact]
-        public void TheArrowSlidesTheSpecialButtonsUpAndBackDown()
+        public void TheArrowSlidesTheSpecialButtonsUpAndBackDownAndMarioLoadsItsListWithItsSound()
         {
+            WriteList("lists/mario.dat", "Super Mario Bros.", "Mario Land");
             Start();
             Panel panel = Get<Panel>("panel_specbuttons");
+            PictureBox arrow = Get<PictureBox>("pictureBox_specbuttons");
+            Point centre = new Point(arrow.Left + arrow.Width / 2, arrow.Top + arrow.Height / 2);
 
-            Click("pictureBox_specbuttons");
+            Raise(Form.GetChildAtPoint(centre), "OnClick", EventArgs.Empty);
             Assert.True(panel.Visible);
             WaitFor(() => panel.Bottom <= Form.ClientSize.Height, 10);
             Pump(100);
             Assert.Equal(Form.ClientSize.Height, panel.Bottom);
 
-            Click("pictureBox_specbuttons");
+            MouseUp("button_mario");
+            WaitForSound("audio/mario_coin.wav");
+            Assert.Equal("Mario", Get<Label>("label_platform").Text);
+            Assert.Equal("2", Get<Label>("label6").Text);
+
+            // The arrow stays above the open panel, so a second click at the same place closes it.
+            Assert.Same(arrow, Form.GetChildAtPoint(centre));
+            Raise(Form.GetChildAtPoint(centre), "OnClick", EventArgs.Empty);
             WaitFor(() => !panel.Visible, 10);
             Assert.Equal(718, panel.Top);
+            Assert.Same(Get<Button>("button_wheel"), Form.GetChildAtPoint(Get<Button>("button_wheel").Location + new Size(5, 5)));
         }
     }
 }
