@@ -16,9 +16,8 @@ namespace privavik
         {
             try
             {
-                // The path is built from the current working directory, so the check depends on
-                // where the tool was started from.
-                GlobalData.norrifen_ver = FileVersionInfo.GetVersionInfo(System.Environment.CurrentDirectory + "\\privavik.exe");
+                // The version is read from the program's own folder, wherever it was started from.
+                GlobalData.norrifen_ver = FileVersionInfo.GetVersionInfo(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "privavik.exe"));
 
                 //Retrieve latest version from the update server
                 WebClient web_Client = new WebClient();
@@ -44,18 +43,18 @@ namespace privavik
                     // Update available
                     if (MessageBox.Show(msgbox_txt, msgbox_title, MessageBoxButtons.YesNo) == DialogResult.Yes)
                     {
-                        // If the updater fails to start, the form stays open and nothing is
-                        // reported.
+                        // If the updater fails to start, the form stays open and the error is
+                        // shown.
                         try
                         {
                             Process svn_proc = new Process();
-                            svn_proc.StartInfo.FileName = "Updater.exe";
+                            svn_proc.StartInfo.FileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Updater.exe");
                             svn_proc.Start();
 
                             Form1.Instance.Close();
                         }
-                        catch
-                        { }
+                        catch (Exception ex)
+                        { MessageBox.Show(ex.Message); }
 
                     }
 

@@ -862,9 +862,7 @@ namespace privavik
         {
             isplatform = false;
             isMainPlatform = false;
-            // The file checked here is built from the setting, but the "else" path always opens
-            // the fixed extra.dat. A changed ExtraListPath whose file is missing still edits
-            // extra.dat.
+            // A missing list opens the editor on the file that the setting names.
             if (File.Exists("lists/" + set.ExtraListPath + ".dat"))
             {
                 getlist(set.ExtraListPath);
@@ -873,7 +871,7 @@ namespace privavik
             }
             else
             {
-                OpenEditlistPanel(0, "lists/extra/extra.dat");
+                OpenEditlistPanel(0, "lists/" + set.ExtraListPath + ".dat");
                 EditListTextBox_main.Text = null;
             }
         }
@@ -1042,7 +1040,7 @@ namespace privavik
                             // An "img=" entry loads the picture from the 11 characters after the
                             // prefix, so the path must be exactly 11 characters long. A shorter
                             // one throws, and the catch leaves the raw text showing.
-                            label_small_bottom.Image = new Bitmap(Image.FromFile(label_small_bottom.Text.Substring(4, 11)), 35, 35);
+                            using (Image source = Image.FromFile(label_small_bottom.Text.Substring(4, 11))) label_small_bottom.Image = new Bitmap(source, 35, 35);
                             label_small_bottom.Text = "";
 
                         }
@@ -1057,7 +1055,7 @@ namespace privavik
                     {
                         try
                         {
-                            label3.Image = new Bitmap(Image.FromFile(label3.Text.Substring(4, 11)), 62, 62);
+                            using (Image source = Image.FromFile(label3.Text.Substring(4, 11))) label3.Image = new Bitmap(source, 62, 62);
                             label3.Text = "";
                         }
                         catch { }
@@ -1070,7 +1068,7 @@ namespace privavik
                     {
                         try
                         {
-                            label2.Image = new Bitmap(Image.FromFile(label2.Text.Substring(4, 11)), 96, 96);
+                            using (Image source = Image.FromFile(label2.Text.Substring(4, 11))) label2.Image = new Bitmap(source, 96, 96);
                             label2.Text = "";
                         }
                         catch { }
@@ -1085,7 +1083,7 @@ namespace privavik
                     {
                         try
                         {
-                            label1.Image = new Bitmap(Image.FromFile(label1.Text.Substring(4, 11)), 62, 62);
+                            using (Image source = Image.FromFile(label1.Text.Substring(4, 11))) label1.Image = new Bitmap(source, 62, 62);
                             label1.Text = "";
                         }
                         catch { }
@@ -1102,7 +1100,7 @@ namespace privavik
                     {
                         try
                         {
-                            label_small_top.Image = new Bitmap(Image.FromFile(label_small_top.Text.Substring(4, 11)), 35, 35);
+                            using (Image source = Image.FromFile(label_small_top.Text.Substring(4, 11))) label_small_top.Image = new Bitmap(source, 35, 35);
                             label_small_top.Text = "";
                         }
                         catch { }
@@ -1134,7 +1132,7 @@ namespace privavik
                         {
                             try
                             {
-                                label_small_top.Image = new Bitmap(Image.FromFile(label_small_top.Text.Substring(4, 11)), 35, 35);
+                                using (Image source = Image.FromFile(label_small_top.Text.Substring(4, 11))) label_small_top.Image = new Bitmap(source, 35, 35);
                                 label_small_top.Text = "";
                             }
                             catch { }
@@ -1150,7 +1148,7 @@ namespace privavik
                         {
                             try
                             {
-                                label1.Image = new Bitmap(Image.FromFile(label1.Text.Substring(4, 11)), 62, 62);
+                                using (Image source = Image.FromFile(label1.Text.Substring(4, 11))) label1.Image = new Bitmap(source, 62, 62);
                                 label1.Text = "";
                             }
                             catch { }
@@ -1165,7 +1163,7 @@ namespace privavik
                         {
                             try
                             {
-                                label2.Image = new Bitmap(Image.FromFile(label2.Text.Substring(4, 11)), 96, 96);
+                                using (Image source = Image.FromFile(label2.Text.Substring(4, 11))) label2.Image = new Bitmap(source, 96, 96);
                                 label2.Text = "";
                             }
                             catch { }
@@ -1180,7 +1178,7 @@ namespace privavik
                         {
                             try
                             {
-                                label3.Image = new Bitmap(Image.FromFile(label3.Text.Substring(4, 11)), 62, 62);
+                                using (Image source = Image.FromFile(label3.Text.Substring(4, 11))) label3.Image = new Bitmap(source, 62, 62);
                                 label3.Text = "";
                             }
                             catch { }
@@ -1197,7 +1195,7 @@ namespace privavik
                         {
                             try
                             {
-                                label_small_bottom.Image = new Bitmap(Image.FromFile(label_small_bottom.Text.Substring(4, 11)), 35, 35);
+                                using (Image source = Image.FromFile(label_small_bottom.Text.Substring(4, 11))) label_small_bottom.Image = new Bitmap(source, 35, 35);
                                 label_small_bottom.Text = "";
                             }
                             catch { }
@@ -1329,10 +1327,10 @@ namespace privavik
 
                 if (voice_enable)
                 {
-                    // The first synthesizer is disposed at once and a second is made. Whatever
-                    // object the field held before is replaced and never disposed here.
-                    voiceObj = new SpeechSynthesizer();
-                    voiceObj.Dispose();
+                    // The synthesizer the field held before is disposed, as PlayVoice does, and a
+                    // new one is made. On the first call the field may be null.
+                    try { voiceObj.Dispose(); }
+                    catch { }
                     voiceObj = new SpeechSynthesizer();
                     voiceObj.Volume = 100;
                     voiceObj.Rate = speechspeed;
@@ -1354,14 +1352,21 @@ namespace privavik
             // counter. For example, 2 minutes and 5 seconds started at 12:00:00 ends at 12:02:05
             // even if ticks come late.
             TimerEvent = DateTime.Now + new TimeSpan(0, 0, wheel_timer_min, wheel_timer_sec);
+            // A countdown still running from an earlier description is stopped first.
+            try { wheelTimerLabel.Dispose(); }
+            catch { }
             wheelTimerLabel = new System.Timers.Timer(100);
             // The picture on the middle label is kept aside while the countdown text shows, and it
-            // is put back when the timer ends.
-            if (label2.Image != null)
+            // is put back when the timer ends. This runs on the description's task, so the label
+            // is changed on the UI thread.
+            Invoke(new Action(() =>
             {
-                LabelImage_temp = label2.Image;
-                label2.Image = null;
-            }
+                if (label2.Image != null)
+                {
+                    LabelImage_temp = label2.Image;
+                    label2.Image = null;
+                }
+            }));
             wheelTimerLabel.Elapsed += wheelTimerLabel_event;
             wheelTimerLabel.AutoReset = true;
             wheelTimerLabel.Enabled = true;

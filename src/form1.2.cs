@@ -33,13 +33,13 @@ namespace privavik
         {
 			try{ 
                 Process updateprocess = new Process();
-                updateprocess.StartInfo.FileName = "Updater.exe";
+                updateprocess.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Updater.exe");
                 
                 // The form closes only after the updater process has started. If the start fails,
-                // the exception is swallowed and the form stays open.
+                // the error is shown and the form stays open.
                 updateprocess.Start();
                 this.Close();
-			}catch{}
+			}catch (Exception ex) { MessageBox.Show(ex.Message); }
 		}
 		//////////////////////СОРТИРОВКА ЦИФР///////////////////////
 		private void digits_selected()
@@ -200,7 +200,7 @@ namespace privavik
             {
                 // When a single letter is set, the result is the letter matches followed by the
                 // digit matches. Without a letter, the result is the digit matches alone.
-                if (digitgames.Length != 0 && textBox_letter.Text.Length == 1)
+                if (textBox_letter.Text.Length == 1)
                 {
                     // Example: 7 letter matches and 3 digit matches give a 10-slot array, with the
                     // digit entries starting at index 7.
@@ -222,7 +222,7 @@ namespace privavik
             {
                 try
                 {
-                    if (digitgamesGacha.Length != 0 && textBox_letter.Text.Length == 1)
+                    if (textBox_letter.Text.Length == 1)
                     {
                         string[] sortwithdigitgamesGacha = new string[sortgamesGacha.Length + digitgamesGacha.Length];
                         sortgamesGacha.CopyTo(sortwithdigitgamesGacha, 0);
@@ -770,7 +770,7 @@ namespace privavik
                     {
                         // Image sizes follow the label's slot: 35 px at the outer edges, 62 px
                         // next to the centre, 96 px in the centre.
-                        label_small_bottom.Image = new Bitmap(Image.FromFile(label_small_bottom.Text.Substring(4, 11)), 35, 35);
+                        using (Image source = Image.FromFile(label_small_bottom.Text.Substring(4, 11))) label_small_bottom.Image = new Bitmap(source, 35, 35);
                         label_small_bottom.Text = "";
                     }
                     catch { }
@@ -784,7 +784,7 @@ namespace privavik
                 {
                     try
                     {
-                        label3.Image = new Bitmap(Image.FromFile(label3.Text.Substring(4, 11)), 62, 62);
+                        using (Image source = Image.FromFile(label3.Text.Substring(4, 11))) label3.Image = new Bitmap(source, 62, 62);
                         label3.Text = "";
                     }
                     catch { }
@@ -798,7 +798,7 @@ namespace privavik
                 {
                     try
                     {
-                        label2.Image = new Bitmap(Image.FromFile(label2.Text.Substring(4, 11)), 96, 96);
+                        using (Image source = Image.FromFile(label2.Text.Substring(4, 11))) label2.Image = new Bitmap(source, 96, 96);
                         label2.Text = "";
                     }
                     catch { }
@@ -812,7 +812,7 @@ namespace privavik
                 {
                     try
                     {
-                        label1.Image = new Bitmap(Image.FromFile(label1.Text.Substring(4, 11)), 62, 62);
+                        using (Image source = Image.FromFile(label1.Text.Substring(4, 11))) label1.Image = new Bitmap(source, 62, 62);
                         label1.Text = "";
                     }
                     catch { }
@@ -826,7 +826,7 @@ namespace privavik
                 {
                     try
                     {
-                        label_small_top.Image = new Bitmap(Image.FromFile(label_small_top.Text.Substring(4, 11)), 35, 35);
+                        using (Image source = Image.FromFile(label_small_top.Text.Substring(4, 11))) label_small_top.Image = new Bitmap(source, 35, 35);
                         label_small_top.Text = "";
                     }
                     catch { }
@@ -850,18 +850,18 @@ namespace privavik
             button1.Text = "Roll";
             textBox_letter.Enabled = true;
 
-			// Tabs become spaces and double quotes are backslash-escaped before the title is
-			// appended to the search URLs. The text is not URL-encoded beyond that.
-			howlongtobeat_url = "https://howlongtobeat.com/?q=" + label2.Text.ToString().Replace("\t", " ").Replace("\"", "\\\"");
+			// Tabs become spaces and the title is URL-encoded before it is appended to the search
+			// URLs.
+			howlongtobeat_url = "https://howlongtobeat.com/?q=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " "));
             // The site's search is narrowed by the current platform number passed as sysid.
-            emuparadise_url = "http://www.emuparadise.me/roms/search.php?query=" + label2.Text.ToString().Replace("\t", " ").Replace("\"", "\\\"") + "&section=roms&sysid=" + platform.ToString();
-			gamefaqs_url = "https://gamefaqs.gamespot.com/search?game=" + label2.Text.ToString().Replace("\t", " ").Replace("\"", "\\\"");
+            emuparadise_url = "http://www.emuparadise.me/roms/search.php?query=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " ")) + "&section=roms&sysid=" + platform.ToString();
+			gamefaqs_url = "https://gamefaqs.gamespot.com/search?game=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " "));
 			if (isMainPlatform)
             {
-                youtube_url = "https://www.youtube.com/results?search_query=" + label2.Text.ToString().Replace("\t", " ").Replace("\"", "\\\"") + " " + label_platform.Text;
+                youtube_url = "https://www.youtube.com/results?search_query=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " ") + " " + label_platform.Text);
             }
             else
-                youtube_url = "https://www.youtube.com/results?search_query=" + label2.Text.ToString().Replace("\t", " ").Replace("\"", "\\\"");
+                youtube_url = "https://www.youtube.com/results?search_query=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " "));
             /////////
             pictureBox_youtube.Visible = true;
 			pictureBox_emupara.Visible = true;
@@ -1065,7 +1065,7 @@ namespace privavik
                 if (!rolling && label2.Text != "-----" && platformStatus)
                 {
                     Clipboard.SetText(gameName);
-                    string url = "https://gamefaqs.gamespot.com/search?game=" + gameName.Replace("\t", " ").Replace("\"", "\\\"");
+                    string url = "https://gamefaqs.gamespot.com/search?game=" + Uri.EscapeDataString(gameName.Replace("\t", " "));
                     openInShell(url);
                 }
                 if (!rolling && !platformStatus)

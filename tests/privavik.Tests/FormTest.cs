@@ -17,10 +17,10 @@ using Xunit;
 namespace privavik.Tests
 {
     /// <summary>
-    /// Each test works in a new temp folder made current, with privavik.exe, Updater.exe and audio/
-    /// in it as the program ships (the update check reads the version of the exe there), fresh
-    /// settings, a recording xdg-open and calc first on PATH, and the update server on 127.0.0.1
-    /// answering this version.
+    /// Each test works in a new temp folder made current, away from privavik.exe and Updater.exe
+    /// (the program finds its own file and the updater beside itself), with audio/ in it as the
+    /// program ships, fresh settings, a recording xdg-open and calc first on PATH, and the update
+    /// server on 127.0.0.1 answering this version.
     /// </summary>
     public abstract class FormTest : IDisposable
     {
@@ -37,8 +37,6 @@ namespace privavik.Tests
             Directory.CreateDirectory(Path.Combine(Dir, "lists"));
             Directory.CreateDirectory(Path.Combine(Dir, "bin"));
             string bin = AppDomain.CurrentDomain.BaseDirectory;
-            File.Copy(Path.Combine(bin, "privavik.exe"), Path.Combine(Dir, "privavik.exe"));
-            File.Copy(Path.Combine(bin, "Updater.exe"), Path.Combine(Dir, "Updater.exe"));
             foreach (string sound in Directory.GetFiles(Path.Combine(bin, "audio"), "*.wav", SearchOption.AllDirectories))
             {
                 string copy = Path.Combine(Dir, sound.Substring(bin.Length).TrimStart('/'));

@@ -117,6 +117,14 @@ namespace privavik.Tests
             digits.Checked = false;
             Assert.Equal(6, Games.Length);
             Assert.True(Get<Button>("button1").Enabled);
+
+            // Without a title that begins with a digit, the letter matches stay.
+            WriteList("lists/list_snes.dat", "Contra III", "Chrono Trigger", "Zelda");
+            MouseUp("button_snes");
+            digits.Checked = true;
+            letter.Text = "C";
+            Assert.Equal(new[] { "Contra III", "Chrono Trigger" }, Games);
+            Assert.Equal("2", Get<Label>("label6").Text);
         }
 
         [Fact]
@@ -133,13 +141,12 @@ namespace privavik.Tests
             MouseUp("label_small_top");
             Assert.Equal(top, Clipboard.GetText());
 
-            // The helpers start at once and may finish in any order; the shell parse of the
-            // quoted URL turns the code's \" back into ".
+            // The helpers start at once and may finish in any order; the title is URL-encoded.
             string[] opened = Opened(4);
-            Assert.Contains("xdg-open https://www.youtube.com/results?search_query=" + result + " Famicom / NES", opened);
-            Assert.Contains(opened, line => line.StartsWith("xdg-open http://www.emuparadise.me/roms/search.php?query=" + result) && line.EndsWith("&section=roms&sysid=13"));
-            Assert.Contains("xdg-open https://howlongtobeat.com/?q=" + result, opened);
-            Assert.Contains("xdg-open https://gamefaqs.gamespot.com/search?game=" + top, opened);
+            Assert.Contains("xdg-open https://www.youtube.com/results?search_query=" + Uri.EscapeDataString(result + " Famicom / NES"), opened);
+            Assert.Contains("xdg-open http://www.emuparadise.me/roms/search.php?query=" + Uri.EscapeDataString(result) + "&section=roms&sysid=13", opened);
+            Assert.Contains("xdg-open https://howlongtobeat.com/?q=" + Uri.EscapeDataString(result), opened);
+            Assert.Contains("xdg-open https://gamefaqs.gamespot.com/search?game=" + Uri.EscapeDataString(top), opened);
         }
 
         [Fact]

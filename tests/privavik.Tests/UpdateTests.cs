@@ -13,6 +13,7 @@ namespace privavik.Tests
         [Fact]
         public void TheSameVersionShowsNothing()
         {
+            // The current folder holds no privavik.exe: the check reads the program's own file.
             Start();
 
             Assert.False(Get<Label>("label_upd_available").Visible);
