@@ -498,7 +498,7 @@ namespace privavik
             this.pictureBox_Voice.Size = new System.Drawing.Size(26, 26);
             this.pictureBox_Voice.TabIndex = 517;
             this.pictureBox_Voice.TabStop = false;
-            this.pictureBox_Voice.Click += new System.EventHandler(this.pictureBox2_Click);
+            this.pictureBox_Voice.Click += new System.EventHandler(this.pictureBox_Voice_Click);
             // button_rolltextcolor
             this.button_rolltextcolor.BackColor = System.Drawing.Color.FromArgb(64, 64, 64);
             this.button_rolltextcolor.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
@@ -952,7 +952,7 @@ namespace privavik
             this.button_edit.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
             this.button_edit.UseVisualStyleBackColor = false;
             this.button_edit.Visible = false;
-            this.button_edit.Click += new System.EventHandler(this.button_rare_Click);
+            this.button_edit.Click += new System.EventHandler(this.button_edit_Click);
             // panel_descr
             this.panel_descr.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
             this.panel_descr.AutoSize = true;
@@ -1060,7 +1060,7 @@ namespace privavik
             this.VoiceTrackBar.TabIndex = 516;
             this.VoiceTrackBar.Value = 3;
             this.VoiceTrackBar.Visible = false;
-            this.VoiceTrackBar.Scroll += new System.EventHandler(this.trackBar1_Scroll);
+            this.VoiceTrackBar.Scroll += new System.EventHandler(this.VoiceTrackBar_Scroll);
             // VoiceLabel_speechSpeed
             this.VoiceLabel_speechSpeed.AutoSize = true;
             this.VoiceLabel_speechSpeed.Font = new System.Drawing.Font("Microsoft Sans Serif", 13F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
@@ -1826,8 +1826,8 @@ namespace privavik
             this.settings_pictureBox1.TabIndex = 502;
             this.settings_pictureBox1.TabStop = false;
             this.settings_pictureBox1.Click += new System.EventHandler(this.settings_pictureBox1_Click);
-            this.settings_pictureBox1.MouseEnter += new System.EventHandler(this.qrcodeBox1_MouseEnter);
-            this.settings_pictureBox1.MouseLeave += new System.EventHandler(this.qrcodeBox1_MouseLeave);
+            this.settings_pictureBox1.MouseEnter += new System.EventHandler(this.settings_pictureBox1_MouseEnter);
+            this.settings_pictureBox1.MouseLeave += new System.EventHandler(this.settings_pictureBox1_MouseLeave);
             // button_calc
             this.button_calc.BackColor = System.Drawing.Color.FromArgb(64, 64, 64);
             this.button_calc.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;

@@ -558,12 +558,12 @@ namespace privavik
 			pictureBox_hltb.Image = Resources.hltb_icon;
 		}
 
-        private void qrcodeBox1_MouseEnter(object sender, EventArgs e)
+        private void settings_pictureBox1_MouseEnter(object sender, EventArgs e)
         {
             Cursor = Cursors.Hand;
         }
         
-        private void qrcodeBox1_MouseLeave(object sender, EventArgs e)
+        private void settings_pictureBox1_MouseLeave(object sender, EventArgs e)
         {
             Cursor = Cursors.Arrow;
         }
@@ -1339,7 +1339,7 @@ namespace privavik
             }
         }
 
-        private void button_rare_Click(object sender, EventArgs e)
+        private void button_edit_Click(object sender, EventArgs e)
         {
             if (listPath != null)
                 OpenEditlistPanel(1, goldListPath());
@@ -1436,7 +1436,7 @@ namespace privavik
             set.Save();
         }
 
-        private void pictureBox2_Click(object sender, EventArgs e)
+        private void pictureBox_Voice_Click(object sender, EventArgs e)
         {
             voice_enable = !voice_enable;
             set.Voice = voice_enable;
@@ -1445,7 +1445,7 @@ namespace privavik
             VoiceLabel_speechSpeed.Visible = voice_enable;
         }
 
-        private void trackBar1_Scroll(object sender, EventArgs e)
+        private void VoiceTrackBar_Scroll(object sender, EventArgs e)
         {
             speechspeed = VoiceTrackBar.Value;
             VoiceLabel_speechSpeed.Text = speechspeed.ToString();
