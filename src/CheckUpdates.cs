@@ -47,9 +47,9 @@ namespace privavik
                         // shown.
                         try
                         {
-                            Process svn_proc = new Process();
-                            svn_proc.StartInfo.FileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Updater.exe");
-                            svn_proc.Start();
+                            Process updater_proc = new Process();
+                            updater_proc.StartInfo.FileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Updater.exe");
+                            updater_proc.Start();
 
                             Form1.Instance.Close();
                         }

@@ -254,14 +254,14 @@ namespace privavik
 
         private void ButtonHandler(object sender,MouseEventArgs e)
         {
-            Button lblselected = (Button)sender;
+            Button btnselected = (Button)sender;
 
             // In edit mode a red button counts as already picked, which keeps duplicates out of
             // buttons_list.
-            if (edit_enabled == true && lblselected.BackColor != Color.Red)
+            if (edit_enabled == true && btnselected.BackColor != Color.Red)
             {
-                buttons_list.Add(lblselected);
-                lblselected.BackColor = Color.Red;
+                buttons_list.Add(btnselected);
+                btnselected.BackColor = Color.Red;
 
                 
             }
@@ -271,7 +271,7 @@ namespace privavik
                 // the plain reel.
                 delete_enabled = false;
                 wheel_selected = false;
-                ButtonClickedName = lblselected.Name;
+                ButtonClickedName = btnselected.Name;
 
                 ButtonPressAction(ButtonClickedName, e);
 
