@@ -25,9 +25,9 @@ namespace privavik
 
                 // Any difference counts as an update, including a server version older than the
                 // local one.
-                Form1.Instance.label_upd_available.Visible = (new_version.ToString() != GlobalData.norrifen_ver.FileVersion.ToString());
+                Form1.Instance.label_upd_available.Visible = (new_version != GlobalData.norrifen_ver.FileVersion.ToString());
 
-                if (new_version.ToString() != GlobalData.norrifen_ver.FileVersion.ToString())
+                if (new_version != GlobalData.norrifen_ver.FileVersion.ToString())
                 {
                     string msgbox_txt, msgbox_title;
                     if (CultureInfo.CurrentCulture.Name.Equals("ru-RU"))

@@ -743,7 +743,7 @@ namespace privavik
             {
                 // The item about to scroll off the bottom is kept in rollback_game before every
                 // label shifts down one place.
-                rollback_game = label_small_bottom.Text.ToString();
+                rollback_game = label_small_bottom.Text;
 
                 // Order matters: each label takes the text of the one above it, from the bottom
                 // up, so no text is overwritten before it has been copied.
@@ -852,16 +852,16 @@ namespace privavik
 
 			// Tabs become spaces and the title is URL-encoded before it is appended to the search
 			// URLs.
-			howlongtobeat_url = "https://howlongtobeat.com/?q=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " "));
+			howlongtobeat_url = "https://howlongtobeat.com/?q=" + Uri.EscapeDataString(label2.Text.Replace("\t", " "));
             // The site's search is narrowed by the current platform number passed as sysid.
-            emuparadise_url = "http://www.emuparadise.me/roms/search.php?query=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " ")) + "&section=roms&sysid=" + platform.ToString();
-			gamefaqs_url = "https://gamefaqs.gamespot.com/search?game=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " "));
+            emuparadise_url = "http://www.emuparadise.me/roms/search.php?query=" + Uri.EscapeDataString(label2.Text.Replace("\t", " ")) + "&section=roms&sysid=" + platform;
+			gamefaqs_url = "https://gamefaqs.gamespot.com/search?game=" + Uri.EscapeDataString(label2.Text.Replace("\t", " "));
 			if (isMainPlatform)
             {
-                youtube_url = "https://www.youtube.com/results?search_query=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " ") + " " + label_platform.Text);
+                youtube_url = "https://www.youtube.com/results?search_query=" + Uri.EscapeDataString(label2.Text.Replace("\t", " ") + " " + label_platform.Text);
             }
             else
-                youtube_url = "https://www.youtube.com/results?search_query=" + Uri.EscapeDataString(label2.Text.ToString().Replace("\t", " "));
+                youtube_url = "https://www.youtube.com/results?search_query=" + Uri.EscapeDataString(label2.Text.Replace("\t", " "));
             /////////
             pictureBox_youtube.Visible = true;
 			pictureBox_emupara.Visible = true;
@@ -952,14 +952,14 @@ namespace privavik
                 button_descr_del.Enabled = true;
             }
             // Settings are saved after every roll.
-            @set.Save();
+            set.Save();
         }
 
         private void playsound_invoke()
         {
             try
             {
-                SoundPlayer game_sound = new SoundPlayer("audio/" + getSound(label2.Text.ToString()));
+                SoundPlayer game_sound = new SoundPlayer("audio/" + getSound(label2.Text));
                 if (hataevent)
                 {
                     if (label2.Image != null)
@@ -1255,7 +1255,7 @@ namespace privavik
         {
             if (platformStatus)
             {
-                Clipboard.SetText(label2.Text.ToString());
+                Clipboard.SetText(label2.Text);
                 openInShell(howlongtobeat_url);
             }
         }
@@ -1264,7 +1264,7 @@ namespace privavik
         {
             if (platformStatus)
             {
-                Clipboard.SetText(label2.Text.ToString());
+                Clipboard.SetText(label2.Text);
                 openInShell(youtube_url);
             }
         }
@@ -1273,7 +1273,7 @@ namespace privavik
         {
             if (platformStatus)
             {
-                Clipboard.SetText(label2.Text.ToString());
+                Clipboard.SetText(label2.Text);
                 openInShell(emuparadise_url);
             }
         }

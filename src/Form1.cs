@@ -956,7 +956,7 @@ namespace privavik
                     }
                     // The bottom entry is kept so that a backward step can bring it back. Only one
                     // level is kept, so two backward steps in a row bring back the same text.
-                    rollback_game = label_small_bottom.Text.ToString();
+                    rollback_game = label_small_bottom.Text;
                     label_small_bottom.Text = label3.Text;
                     label3.Text = label2.Text;
                     label2.Text = label1.Text;
